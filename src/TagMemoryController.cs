@@ -6,6 +6,8 @@ using System.Collections.Generic;
 
 internal class TagMemoryController : DaliPowerSupplyScriptBase
 {
+    private readonly CommunicationInterfaceProxy _commInterfaceProxy;
+
     #region Constructors
     public TagMemoryController(CommLayer.ICommunicationManager commManager) : base(commManager)
     {
@@ -35,7 +37,7 @@ internal class TagMemoryController : DaliPowerSupplyScriptBase
     #endregion
 
     #region NodeMessageReceived
-    protected override void HandleReadResponse(CommunicationMessage message)
+    protected override void HandleMessage(CommunicationMessage message)
     {
         var @byte = message.Data[ByteConstants.at(1)];
         // The flag is true only when the byte equals the value WriteNodeEnabled stores for

@@ -2,7 +2,6 @@ using CommLayer;
 using FeatureGenerics.DataHandler;
 using FeatureGenerics.Scripts;
 using FeatureGenerics.ViewModel;
-using FeatureGenerics.ViewModelBase;
 using FeatureGenerics.Interfaces;
 using Utility;
 using NetworkLayout;

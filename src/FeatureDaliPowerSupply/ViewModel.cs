@@ -1,10 +1,8 @@
 using FeatureGenerics.ViewModel;
 using Utility.Types;
-using Utility.Utilities;
 using FeatureGenerics.DataHandler;
 using FeatureGenerics.Interfaces;
 using FeatureGenerics.Scripts;
-using FeatureGenerics.ViewModelBase;
 using FeaturesSet = Utility.FeatureSet;
 using CommLayer;
 using DeviceLayerInterface;

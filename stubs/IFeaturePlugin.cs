@@ -1,0 +1,20 @@
+// Stand-in for the host program's plug-in interface: what it asks of each feature plug-in.
+using CommLayer;
+using DeviceLayerInterface;
+using FeatureGenerics.DataHandler;
+using FeatureGenerics.Scripts;
+using FeatureGenerics.ViewModel;
+using NetworkLayout;
+using Utility;
+
+namespace FeatureGenerics.Interfaces
+{
+    public interface IFeaturePlugin
+    {
+        string FeatureId { get; }
+        FeatureScript GetScript(string scriptId, ICommunicationManager commManager, object specialParametersObject = null);
+        FeatureViewModel GetViewModel(int featureVersion, string featureId = null, string readableName = null, object specialParametersObject = null);
+        void InitializeViewModel(IDeviceProperties properties, FeatureViewModel viewModel, NetworkNode readNode = null);
+        FeatureDataHandlerBase GetDataHandler(FeatureViewModel viewModel, IFeatures featureSet = null, PrivilegesData privilegesData = null);
+    }
+}

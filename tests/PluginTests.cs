@@ -1,0 +1,45 @@
+using System.Collections.Generic;
+using FeatureDaliPowerSupply;
+using FeatureGenerics;
+using FeatureGenerics.DataHandler;
+using FeatureGenerics.Scripts;
+using NetworkLayout;
+using Xunit;
+using Plugin = FeatureDaliPowerSupply.FeatureDaliPowerSupply;
+
+/// <summary>The plug-in joined as the host joins it, with one device on the DALI bus stand-in.</summary>
+public class PluginTests
+{
+    private const int EnabledAddress = 3;
+    private readonly Plugin _plugin = new Plugin();
+    private readonly DaliBus _bus = new DaliBus();
+    private readonly NetworkNode _node = new NetworkNode(0);
+    private readonly DaliPowerSupplyViewModel _model;
+    private readonly FeatureScript _script;
+    private readonly FeatureDataHandlerBase _handler;
+    private readonly List<string> _errors = new List<string>();
+    private readonly byte[] _bank = { EnabledAddress, 0, 0, 1 };
+
+    public PluginTests()
+    {
+        _model = (DaliPowerSupplyViewModel)_plugin.GetViewModel(1);
+        _script = _plugin.GetScript(_plugin.FeatureId, _bus);
+        _bus.MemoryBanks[(_node, _script.UsedMemoryBanks()[0])] = _bank;
+        _handler = _plugin.GetDataHandler(_model);
+        _handler.Script = _script;
+        _handler.ReadNode = _handler.WriteNode = _node;
+        _handler.ErrorMessage += (error, exception) => _errors.Add(error);
+    }
+
+    private IFileDataHandler File => (IFileDataHandler)_handler;
+
+    [Fact]
+    public void PluginHandsOutItsParts()
+    {
+        Assert.Equal("DaliPowerSupply", _plugin.FeatureId);
+        Assert.True(_model.FeatureEnabled);
+        Assert.Single(_script.UsedMemoryBanks());
+        Assert.Null(_plugin.GetScript("Other", _bus));
+        Assert.Same(_model, _handler.Model);
+    }
+}
