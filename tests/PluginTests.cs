@@ -42,4 +42,29 @@ public class PluginTests
         Assert.Null(_plugin.GetScript("Other", _bus));
         Assert.Same(_model, _handler.Model);
     }
+
+    [Fact]
+    public void ReadGivesTheDeviceStateInTempModel()
+    {
+        _bank[EnabledAddress] = 0;
+        _handler.ReadEnabled();
+
+        Assert.NotSame(_model, _handler.TempModel);
+        Assert.False(_handler.TempModel.FeatureEnabled);
+        Assert.False(_model.EqualsViewModelFromDevice(_handler.TempModel, true, true));
+    }
+
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void WriteSetsTheByteAndLocksTheBank(bool enabled)
+    {
+        _model.FeatureEnabled = enabled;
+        _handler.WriteEnabled();
+
+        Assert.Equal(enabled ? 1 : 0, _bank[EnabledAddress]);
+        Assert.NotEqual(DaliBus.Unlocked, _bank[DaliBus.LockByte]);
+        // Only switching off powers the bus from the interface first.
+        Assert.Equal(!enabled, _bus.PowerSupplyOn);
+    }
 }
