@@ -67,4 +67,75 @@ public class PluginTests
         // Only switching off powers the bus from the interface first.
         Assert.Equal(!enabled, _bus.PowerSupplyOn);
     }
+
+    [Fact]
+    public void SaveGivesOneEnabledItem()
+    {
+        _model.FeatureEnabled = false;
+        Assert.True(File.IsDataValidForSaving());
+
+        var data = File.GetFeatureData(true);
+
+        Assert.Equal(("DaliPowerSupply", (int?)null, 1), (data.FeatureId, data.FeatureIdExtension, data.FeatureVersion));
+        var table = data.ItemData["Enabled"].FeatureData;
+        Assert.Equal(1, table.Rows.Count);
+        Assert.False((bool)table.Rows[0]["Enabled"]);
+    
+    }
+
+    [Fact]
+    public void SaveOfAModelNotValidatedReportsAndGivesNull()
+    {
+        Assert.False(File.IsDataValidForSaving());
+        Assert.Null(File.GetFeatureData(true));
+        Assert.Equal(string.Format(FeatureGenericStrings.DataHandler_Error_FeatureDataIsInvalid, "DaliPowerSupply"), Assert.Single(_errors));
+    }
+
+    [Theory]
+    [InlineData(true, false)]
+    [InlineData(false, true)]
+    public void LoadGivesAValidatedCopy(bool allowLoadingEnabled, bool expected)
+    {
+        _model.FeatureEnabled = false;
+        var data = File.GetFeatureData(true);
+        _model.FeatureEnabled = true;
+
+        var loaded = File.SetFeatureData(data, allowLoadingEnabled, true);
+
+        Assert.IsType<DaliPowerSupplyViewModelData>(loaded);
+        Assert.True(loaded.IsValid);
+        Assert.Equal(expected, loaded.FeatureEnabled);
+    }
+
+    [Fact]
+    public void LoadWithoutTheItemReportsAndGivesNull()
+    {
+        Assert.Null(File.SetFeatureData(new FeatureData("DaliPowerSupply", null, 1), true, true));
+        Assert.Equal(string.Format(FeatureGenericStrings.DataHandler_Error_WhileLoadingFeatureValues, "DaliPowerSupply"), Assert.Single(_errors));
+    }
+
+    [Fact]
+    public void ApplyAndEditReachTheLiveModelsListenersAsUserChanges()
+    {
+        var loaded = (DaliPowerSupplyViewModelData)_model.Clone();
+        loaded.FeatureEnabled = false;
+        var heard = new List<bool>();
+        _model.ViewModelChanged += heard.Add;
+
+        _model.Copy(loaded);
+        Assert.False(_model.FeatureEnabled);
+        Assert.True(heard[^1]);
+
+        heard.Clear();
+        _model.FeatureEnabled = true;
+        Assert.Equal(new[] { true }, heard);
+        Assert.True(_model.IsValid);
+
+        // The data-only model raises no user change.
+        heard.Clear();
+        loaded.ViewModelChanged += heard.Add;
+        loaded.Copy(_model);
+        Assert.True(loaded.FeatureEnabled);
+        Assert.DoesNotContain(true, heard);
+    }
 }
