@@ -11,7 +11,7 @@ namespace FeatureGenerics.Scripts
 {
     public abstract class FeatureScript
     {
-        private const byte LockByte = 2, Unlocked = 0x55, Locked = 0x00;
+        private const byte Locked = 0x00;
 
         private readonly ICommunicationManager _commManager;
         private readonly Queue<(Action Action, string FeatureName, ReadWriteStatus Status)> _queue = new Queue<(Action, string, ReadWriteStatus)>();
@@ -73,12 +73,12 @@ namespace FeatureGenerics.Scripts
 
         protected void UnlockMemoryBank(ushort bank, NetworkNode node)
         {
-            WriteMemoryBank(bank, LockByte, new[] { Unlocked }, node);
+            WriteMemoryBank(bank, DaliBus.LockByte, new[] { DaliBus.Unlocked }, node);
         }
 
         protected void LockMemoryBank(ushort bank, NetworkNode node)
         {
-            WriteMemoryBank(bank, LockByte, new[] { Locked }, node);
+            WriteMemoryBank(bank, DaliBus.LockByte, new[] { Locked }, node);
         }
     }
 }
