@@ -1,4 +1,3 @@
-using System;
 using System.Data;
 using CommLayer;
 using DeviceLayerInterface;
@@ -115,12 +114,12 @@ internal class DaliPowerSupplyDataHandler : FeatureDataHandlerBase, IFileDataHan
 
     public override void ReadEnabled()
     {
-        ExecuteReadWriteFunction(new Action(ReadFeatureData), FeaturesSet.DaliPowerSupply.Enabled);
+        ExecuteReadWriteFunction(ReadFeatureData, FeaturesSet.DaliPowerSupply.Enabled);
     }
 
     public override void WriteEnabled()
     {
-        ExecuteReadWriteFunction(new Action(SetFeatureData), FeaturesSet.DaliPowerSupply.Enabled);
+        ExecuteReadWriteFunction(SetFeatureData, FeaturesSet.DaliPowerSupply.Enabled);
     }
 
     /// <summary>

@@ -1,6 +1,5 @@
 using CommLayer.InterfaceProxy;
 using CommLayerInterface;
-using System;
 using NetworkLayout;
 using System.Collections.Generic;
 
@@ -32,7 +31,7 @@ internal class TagMemoryController : DaliPowerSupplyScriptBase
     protected override void ReadNodeEnabled(NetworkNode node)
     {
         ReadMemoryBank((ushort)ByteConstants.at(4), (byte)ByteConstants.at(3), (byte)ByteConstants.at(0),
-            new Action<CommunicationMessage>(HandleMessage), node);
+            HandleMessage, node);
     }
     #endregion
 
