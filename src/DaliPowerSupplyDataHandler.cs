@@ -54,8 +54,7 @@ internal class DaliPowerSupplyDataHandler : FeatureDataHandlerBase, IFileDataHan
             // Reports the error and returns null rather than throwing, so callers must handle a
             // null result.
             var error = string.Format(FeatureGenericStrings.DataHandler_Error_FeatureDataIsInvalid, FeatureId);
-            const string exception = null;
-            InvokeErrorMessage(error, exception);
+            InvokeErrorMessage(error, null);
 
             return null;
         }
@@ -89,8 +88,7 @@ internal class DaliPowerSupplyDataHandler : FeatureDataHandlerBase, IFileDataHan
         if (!data.ItemData.ContainsKey(FeaturesSet.DaliPowerSupply.Enabled))
         {
             var error = string.Format(FeatureGenericStrings.DataHandler_Error_WhileLoadingFeatureValues, FeatureId);
-            const string exception = null;
-            InvokeErrorMessage(error, exception);
+            InvokeErrorMessage(error, null);
 
             return null;
         }
