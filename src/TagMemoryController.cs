@@ -38,10 +38,10 @@ internal class TagMemoryController : DaliPowerSupplyScriptBase
     #region NodeMessageReceived
     protected override void HandleMessage(CommunicationMessage message)
     {
-        var @byte = message.Data[ByteConstants.at(1)];
+        var enabledByte = message.Data[ByteConstants.at(1)];
         // The flag is true only when the byte equals the value WriteNodeEnabled stores for
         // enabled, so read and write must stay in step.
-        AddEnabledRow(@byte == ByteConstants.at(0));
+        AddEnabledRow(enabledByte == ByteConstants.at(0));
     }
     #endregion
 
