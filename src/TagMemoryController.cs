@@ -45,7 +45,7 @@ internal class TagMemoryController : DaliPowerSupplyScriptBase
     }
     #endregion
 
-    #region NodeCommand_Boolean_NetworkNode
+    #region NodeCommand
     protected override void WriteNodeEnabled(bool enabled, NetworkNode node)
     {
         // The supply is powered before an off setting is written, so switching off never starts
